@@ -1,0 +1,5 @@
+// The start: runs the Small Basic program.
+internal static class Start
+{
+    private static void Main() => _SmallBasicProgram._Main();
+}
