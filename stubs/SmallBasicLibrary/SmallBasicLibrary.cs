@@ -141,14 +141,15 @@ namespace Microsoft.SmallBasic.Library
         /// <summary>Gives the window a cursor of one transparent pixel (Mono's Cursor.Hide does nothing under X11).</summary>
         public static void HideCursor()
         {
-            var file = new byte[78]; // a .cur file with one image
-            file[2] = 2;
-            file[4] = file[6] = file[7] = 1; // one image, 1×1
-            file[14] = 56; // its 56 bytes,
-            file[18] = 22; // at byte 22: header,
-            file[22] = 40;
+            var file = new byte[78]; // a .cur file:
+            file[2] = 2; // a cursor,
+            file[4] = 1; // with one image,
+            file[6] = file[7] = 1; // 1×1,
+            file[14] = 56; // of 56 bytes at byte 22:
+            file[18] = 22;
+            file[22] = 40; // a 40-byte header,
             file[26] = file[34] = file[36] = 1; // 1 wide, one plane, one bit a pixel,
-            file[30] = 2; // 2 high: colours, then mask,
+            file[30] = 2; // 2 rows: the colours' and the mask's,
             file[74] = 0xFF; // and a mask that lets all through
             GraphicsWindow.Invoke(window => window.Cursor = new Cursor(new MemoryStream(file)));
         }
