@@ -100,9 +100,10 @@ public class GameTests
 
     private static double PlayerCarCentre(int car)
     {
+        var y = (int)Number("playery") + 10;
         using (var drawn = Drawn())
         {
-            var row = Enumerable.Range(0, 333).Where(x => drawn.GetPixel(x, (int)Number("playery") + 10).ToArgb() == car).ToList();
+            var row = Enumerable.Range(0, 333).Where(x => drawn.GetPixel(x, y).ToArgb() == car).ToList();
             return (row.First() + row.Last() + 1) / 2.0;
         }
     }
