@@ -149,15 +149,15 @@ internal sealed class _SmallBasicProgram
     _SmallBasicProgram.randomnpc = Microsoft.SmallBasic.Library.Math.GetRandomNumber(3.0);
     if (Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(_SmallBasicProgram.randomnpc == 1.0))
     {
-      _SmallBasicProgram.direcao = 1.0 * 1;
+      _SmallBasicProgram.direcao = 1.0;
     }
     else if (Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(_SmallBasicProgram.randomnpc == 2.0))
     {
-      _SmallBasicProgram.direcao = 1.0 * -1;
+      _SmallBasicProgram.direcao = -1.0;
     }
     else if (Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(_SmallBasicProgram.randomnpc == 3.0))
     {
-      _SmallBasicProgram.direcao = 1.0 * 0;
+      _SmallBasicProgram.direcao = 0.0;
     }
     _SmallBasicProgram.carrocor = Microsoft.SmallBasic.Library.GraphicsWindow.GetRandomColor();
     Microsoft.SmallBasic.Library.GraphicsWindow.BrushColor = _SmallBasicProgram.carrocor;
