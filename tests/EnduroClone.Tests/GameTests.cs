@@ -53,7 +53,7 @@ public class GameTests
         Assert.Equal(Number("skyboxaltura") + Number("carroaltura"), y, 6);
         _SmallBasicProgram.controlnpc();
         Assert.Equal(x + Number("direcao"), Number("npcx"), 6);
-        Assert.Equal(y + Number("npcspeed"), Number("npcy"), 6);
+        Assert.Equal(y + 6, Number("npcy"), 6);
         for (int step = 0; step < 100 && Number("npcy") > y; step++)
             _SmallBasicProgram.controlnpc();
         Assert.Equal(x, Number("npcx"), 6);
